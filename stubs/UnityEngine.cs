@@ -181,7 +181,7 @@ public abstract class Collider2D : Component
     bool isEnabled = true;
 
     //switching a collider off ends its contacts
-    public bool enabled { get => isEnabled; set { isEnabled = value; Engine.contacts.RemoveWhere(c => !value && (c.body == this || c.trigger == this)); } }
+    public bool enabled { get => isEnabled; set { isEnabled = value; if (!value) Engine.contacts.RemoveWhere(c => c.body == this || c.trigger == this); } }
 
     internal abstract bool Overlaps(Vector2 center, float radius);
 }
