@@ -173,7 +173,7 @@ public class PlayerMovement : MonoBehaviour
         gunAttachmentPoint.rotation = Quaternion.Euler(0f, 0f, angle);
     }
 
-    private void OnTriggerEnter2D(Collider2D col)
+    private void OnTriggerStay2D(Collider2D col)
     {
         //check for triggers
         if(col.CompareTag("Interact")){

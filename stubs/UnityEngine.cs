@@ -178,10 +178,7 @@ public class Rigidbody2D : Component { }
 public abstract class Collider2D : Component
 {
     public bool isTrigger;
-    bool isEnabled = true;
-
-    //switching a collider off ends its contacts
-    public bool enabled { get => isEnabled; set { isEnabled = value; if (!value) Engine.contacts.RemoveWhere(c => c.body == this || c.trigger == this); } }
+    public bool enabled = true;
 
     internal abstract bool Overlaps(Vector2 center, float radius);
 }
@@ -231,14 +228,13 @@ public class SpriteRenderer : Component { public Sprite sprite; }
 public static class Engine
 {
     public static List<GameObject> objects = new List<GameObject>();
-    internal static HashSet<(Collider2D body, Collider2D trigger)> contacts = new HashSet<(Collider2D, Collider2D)>();
     static HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
     static List<(IEnumerator routine, float due)> routines = new List<(IEnumerator, float)>();
 
     //an empty scene, with no key held
     public static void Clear()
     {
-        objects.Clear(); contacts.Clear(); started.Clear(); routines.Clear(); Input.keys.Clear();
+        objects.Clear(); started.Clear(); routines.Clear(); Input.keys.Clear();
         Input.mousePosition = default;
         Time.time = 0;
     }
@@ -268,26 +264,21 @@ public static class Engine
             routines.Add((routine, Time.time + ((routine.Current as WaitForSeconds)?.seconds ?? 0)));
     }
 
-    //a contact begins between a collider with a Rigidbody2D and a trigger
+    //each frame a collider with a Rigidbody2D stays in a trigger, both are told
     static void Triggers()
     {
         var colliders = All<Collider2D>().Where(c => c.enabled).ToList();
         foreach (var body in colliders.OfType<CircleCollider2D>().Where(c => c.GetComponent<Rigidbody2D>() != null))
-            foreach (var trigger in colliders.Where(c => c.isTrigger && c.gameObject != body.gameObject))
+            foreach (var trigger in colliders.Where(c => c.isTrigger && c.gameObject != body.gameObject && c.Overlaps(body.transform.position, body.radius)))
             {
-                if (!trigger.Overlaps(body.transform.position, body.radius))
-                    contacts.Remove((body, trigger));
-                else if (contacts.Add((body, trigger)))
-                {
-                    Send(body.gameObject, trigger);
-                    Send(trigger.gameObject, body);
-                }
+                Send(body.gameObject, trigger);
+                Send(trigger.gameObject, body);
             }
     }
 
     static void Send(GameObject target, Collider2D other)
     {
         foreach (var behaviour in target.components.OfType<MonoBehaviour>().ToList())
-            behaviour.Send("OnTriggerEnter2D", other);
+            behaviour.Send("OnTriggerStay2D", other);
     }
 }

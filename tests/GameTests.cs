@@ -69,10 +69,10 @@ public class GameTests
     }
 
     [Fact]
-    public void PromptShowsInATriggerAndClearsHalfASecondAfterLeaving()
+    public void PromptStaysInATriggerAndClearsHalfASecondAfterLeaving()
     {
         Stand(2.5f, 0);
-        Run(1);
+        Run(60);
         Stand(0, 0);
         Run(27);
         Assert.Equal("Press F to remove debris for 250", prompt);
