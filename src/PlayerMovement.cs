@@ -116,7 +116,7 @@ public class PlayerMovement : MonoBehaviour
 
     private bool CheckCollision(Vector2 moveAmount)
     {
-        Vector2 currentPosition = (Vector2)transform.position;
+        Vector2 currentPosition = transform.position;
         Vector2 newPosition = currentPosition + moveAmount;
 
         coll.enabled = false;
