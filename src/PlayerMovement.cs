@@ -189,8 +189,7 @@ public class PlayerMovement : MonoBehaviour
             //see what the trigger is  and execute code associated
             if(debris != null)
             {
-                int price = debris.price;
-                interactMessage = "Press F to remove debris for " + price;
+                interactMessage = "Press F to remove debris for " + debris.price;
 
                 if (Input.GetKey("f") && points >= debris.price)
                 {
@@ -214,8 +213,7 @@ public class PlayerMovement : MonoBehaviour
             {
                 if (gunManager.CheckGunAvailability(buyScript.wallGunIndex))
                 {
-                    int price = buyScript.price;
-                    interactMessage = "Press F to buy " + buyScript.gunName + " for " + price;
+                    interactMessage = "Press F to buy " + buyScript.gunName + " for " + buyScript.price;
 
                     if (Input.GetKey("f") && points >= buyScript.price)
                     {
