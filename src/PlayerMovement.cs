@@ -136,9 +136,9 @@ public class PlayerMovement : MonoBehaviour
 
         //collision check for BulletWall
         //finds overlapping collider with collision circle calculated as the next player position
-        Collider2D[] colliders2 = Physics2D.OverlapCircleAll(newPosition, coll.radius, LayerMask.GetMask("BulletWall"));
+        Collider2D[] bulletWallColliders = Physics2D.OverlapCircleAll(newPosition, coll.radius, LayerMask.GetMask("BulletWall"));
 
-        foreach (Collider2D collider in colliders2)
+        foreach (Collider2D collider in bulletWallColliders)
         {
             //if a collider is found thats not on this gameObject, return true
             if (collider.gameObject != this.gameObject)
